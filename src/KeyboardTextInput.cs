@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace QuareNix
+{
+    /// <summary>
+    /// Builds text from keyboard state polling; a key is added when it is released, not when
+    /// pressed.
+    /// </summary>
+    public class KeyboardTextInput
+    {
+        StringBuilder _textBuffer;
+        List<char> _oldKeys;
+        List<char> _newKeys;
+        
+        int _keyNum;
+        bool _shift;
+
+        public KeyboardTextInput()
+        {
+            _textBuffer = new StringBuilder();
+            _oldKeys = new List<char>();
+            _newKeys = new List<char>();
+        }
+
+
+        private void AddCharPress(char c)
+        {
+            // Char 8 deletes the last character, but after a stored 8 it is appended instead.
+            if (c == 8 && _textBuffer.Length > 0 && _textBuffer[_textBuffer.Length-1] != 8)
+            {
+                _textBuffer.Length -= 1;
+            }
+            else
+            {
+                _textBuffer.Append(c);
+            }
+        }
+
+        public string GetText()
+        {            
+            string Result = _textBuffer.ToString();
+
+            return Result;
+        }
+
+        public void StartGetInput()
+        {
+            // Clears key tracking only; text typed earlier stays in the buffer.
+            _oldKeys.Clear();
+            _newKeys.Clear();
+            _shift = false;
+        }
+
+        public void CheckKeys()
+        {
+            Keys[] keysPressed;
+
+            KeyboardState K = Keyboard.GetState();
+            keysPressed = K.GetPressedKeys();
+            _newKeys.Clear();
+
+            _shift = Keyboard.GetState().IsKeyDown(Keys.LeftShift) || Keyboard.GetState().IsKeyDown(Keys.RightShift);
+
+            foreach (Keys k in keysPressed)
+            {
+                _keyNum = (int)k;
+                
+                // Uses Keys values as character codes, where letters and digits match ASCII; other
+                // keys in range add the raw code.
+                if (_keyNum == 8 || (_keyNum >=32 && _keyNum <= 126))
+                {                    
+                    if (!_shift)
+                    {
+                        // Without shift, letter keys map to lower case by adding 32; 'A' (65)
+                        // becomes 'a' (97).
+                        if (_keyNum >= 65 && _keyNum <= 93)
+                        {
+                            _keyNum = _keyNum + 32;
+                        }
+                    }
+                    else
+                    {
+                        // With shift, digits become the symbols above them on a US layout; letters
+                        // stay upper case.
+                        switch (_keyNum)
+                        {
+                            case 48:// zero
+                                _keyNum = (int)')';
+                                break;
+                            case 49:	// ones
+                                _keyNum = (int)'!';
+                                break;
+                            case 50:	// twos
+                                _keyNum = (int)'@';
+                                break;
+                            case 51:	// threes
+                                _keyNum = (int)'#';
+                                break;
+                            case 52:	// fours
+                                _keyNum = (int)'$';
+                                break;
+                            case 53:	// fives
+                                _keyNum = (int)'%';
+                                break;
+                            case 54:	// sixes
+                                _keyNum = (int)'^';
+                                break;
+                            case 55:	// sevens
+                                _keyNum = (int)'&';
+                                break;
+                            case 56:	// eights
+                                _keyNum = (int)'*';
+                                break;
+                            case 57:	// nines
+                                _keyNum = (int)'(';
+                                break;                                                                                            
+                        }
+                    }
+                    
+                    _newKeys.Add((char)_keyNum);
+                }
+            }
+
+            // A key present last poll and absent now has just been released.
+            foreach (char c in _oldKeys)
+            {
+                if (!_newKeys.Contains(c))
+                {
+                    AddCharPress(c);
+                }
+            }
+
+            _oldKeys.Clear();
+            _oldKeys.AddRange(_newKeys);
+        }
+    }
+}
