@@ -5,11 +5,10 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 
 namespace QuareNix
 {
-    internal class FadeInTransition : SceneTransition
+    public class FadeInTransition : SceneTransition
     {
         private int FadeCounter = 0;
         private float TotalFadeTime = 0;

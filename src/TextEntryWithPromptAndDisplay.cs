@@ -34,6 +34,7 @@ namespace QuareNix
             txtText = new TextBox(new Rectangle(RelativePosition.Width / 2, SPACING, RelativePosition.Width / 2 - SPACING, 8 * DBL_SPACING), this);
             txtText.SetTrimming(WindowTrim, SPACING, SPACING);
             txtText.Padding = DBL_SPACING;
+            txtText.Text = "";
             txtText.IsVisible = true;
             // Setup Text Prompt
             txtPrompt = new TextBox(new Rectangle(SPACING, DBL_SPACING, (RelativePosition.Width - DBL_SPACING) / 2, 6 * DBL_SPACING - SPACING), this);
