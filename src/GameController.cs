@@ -54,6 +54,7 @@ namespace QuareNix
 
 			CurrentInput = new GameInput();
 			Sounds = new SoundManager();
+			Sounds.Initialize(cm);
 			CurrentTransition = null;
 			StorageDevice = sd;
 
@@ -273,6 +274,8 @@ namespace QuareNix
 					{
 						Sounds.Update(gt);
 					}
+
+					TimerManager.Instance.Update(gt);
 
 					if (CurrentTransition != null)
 					{
