@@ -3,7 +3,6 @@
 // in, by setting Gamer.SignedInGamers[index].
 
 using System.Collections.Generic;
-using Microsoft.Xna.Framework;
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
