@@ -343,6 +343,9 @@ namespace QuareNix
             uint[] windowCornerData = new uint[TotalDimension * TotalDimension];
             uint[] maskData = new uint[RelativePosition.Width * RelativePosition.Height];
             int SourceX, SourceY, DestX, DestY;
+            // NO_SHADOW takes no room when the far edges are placed and the surface is shrunk.
+            int ShadowRight = Math.Max(0, m_intWindowShadowRight);
+            int ShadowBottom = Math.Max(0, m_intWindowShadowBottom);
 
             // Pull image data.
             windowGraphic.GetData<uint>(windowCornerData, 0, (TotalDimension * TotalDimension));
@@ -397,9 +400,9 @@ namespace QuareNix
                     {
                         SourceX = DestX;
                     }
-                    else if ((RelativePosition.Width - m_intWindowShadowRight - DestX) <= m_intWindowCornerSize)
+                    else if ((RelativePosition.Width - ShadowRight - DestX) <= m_intWindowCornerSize)
                     {
-                        SourceX = (DestX - (RelativePosition.Width - m_intWindowShadowRight - m_intWindowCornerSize)) + m_intWindowCornerSize + m_intWindowCenterSize;
+                        SourceX = (DestX - (RelativePosition.Width - ShadowRight - m_intWindowCornerSize)) + m_intWindowCornerSize + m_intWindowCenterSize;
                     }
                     else
                     {
@@ -412,9 +415,9 @@ namespace QuareNix
                     {
                         SourceY = DestY;
                     }
-                    else if ((RelativePosition.Height - m_intWindowShadowBottom - DestY) <= m_intWindowCornerSize)
+                    else if ((RelativePosition.Height - ShadowBottom - DestY) <= m_intWindowCornerSize)
                     {
-                        SourceY = (DestY - (RelativePosition.Height - m_intWindowShadowBottom - m_intWindowCornerSize)) + m_intWindowCornerSize + m_intWindowCenterSize;
+                        SourceY = (DestY - (RelativePosition.Height - ShadowBottom - m_intWindowCornerSize)) + m_intWindowCornerSize + m_intWindowCenterSize;
                     }
                     else
                     {
@@ -434,8 +437,8 @@ namespace QuareNix
             newWindow.SetData<uint>(maskData);
 
             /// Set Control Surface
-            RelativePosition.Width -= m_intWindowShadowRight;
-            RelativePosition.Height -= m_intWindowShadowBottom;
+            RelativePosition.Width -= ShadowRight;
+            RelativePosition.Height -= ShadowBottom;
 
             return newWindow;
         }
