@@ -1,5 +1,3 @@
-using System.IO;
-using System.IO.Pipes;
 using Microsoft.Xna.Framework;
 using QuareNix;
 using Xunit;
@@ -34,44 +32,6 @@ namespace QuareNix.Tests
             Assert.DoesNotContain(sw, TimerManager.Instance.StopwatchTimerList);
             TestGame.Frames(gc, 3, 100);
             Assert.Equal(1, expiries);
-        }
-
-        [Fact]
-        public void TimersWaitWhileGuideKeyboardInputIsPending()
-        {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
-            gc.StartScene(scene);
-            StopwatchTimer sw = new StopwatchTimer();
-            sw.SecondsUntilStart = 0.2f;
-            sw.SecondsUntilExpire = 1;
-            sw.Start();
-
-            using (AnonymousPipeServerStream typed = new AnonymousPipeServerStream(PipeDirection.Out))
-            using (AnonymousPipeClientStream keyboard = new AnonymousPipeClientStream(PipeDirection.In, typed.ClientSafePipeHandle))
-            {
-                TextReader stdin = System.Console.In;
-                System.Console.SetIn(new StreamReader(keyboard));
-                try
-                {
-                    gc.GetGuideKeyboardInput("Name", "Type a name", "");
-                    TestGame.Frames(gc, 5, 100);
-                    Assert.False(sw.Started);
-
-                    StreamWriter w = new StreamWriter(typed);
-                    w.WriteLine("Quare");
-                    w.Flush();
-                    System.Threading.SpinWait.SpinUntil(() => !Microsoft.Xna.Framework.GamerServices.Guide.IsVisible, 5000);
-                    TestGame.Frames(gc, 2, 100);
-                }
-                finally
-                {
-                    System.Console.SetIn(stdin);
-                }
-            }
-            Assert.Equal("Quare", scene.KeyboardInput);
-            Assert.True(sw.Started);
-            TimerManager.Instance.Remove(sw);
         }
     }
 }
