@@ -53,8 +53,8 @@ namespace QuareNix
 			// Sheet index to source cell, e.g. index 10 with 8 per row is column 2, row 1.
 			src.X = (which % NumTilesX) * Parent.TileWidth;
 			src.Y = (which / NumTilesX) * Parent.TileHeight;
-			dest.X = x * Parent.TileWidth;
-			dest.Y = y * Parent.TileHeight;
+			dest.X = Parent.Left + x * Parent.TileWidth;
+			dest.Y = Parent.Top + y * Parent.TileHeight;
 
 			sb.Draw (TileImage, dest, src, Color.White);
 		}
