@@ -73,6 +73,10 @@ namespace QuareNix
         public void ClearTabs()
         {
             // _CurrentActiveTab is kept, so the tab later added at that index becomes active.
+            foreach (ToolbarButton b in _Tabs)
+            {
+                RemoveChild(b);
+            }
             _Tabs.Clear();
         }
 
