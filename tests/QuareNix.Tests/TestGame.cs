@@ -163,6 +163,11 @@ namespace QuareNix.Tests
             Fill = fill;
         }
 
+        public GameController Game
+        {
+            get { return Controller; }
+        }
+
         public override void ReceivedKeyboardInput(string s)
         {
             KeyboardInput = s;

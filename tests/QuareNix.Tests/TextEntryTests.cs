@@ -28,5 +28,35 @@ namespace QuareNix.Tests
             entry.EraseCharacter();
             Assert.Equal("AB", entry.Text);
         }
+
+        [Fact]
+        public void GridWrapsOnEachEdgeAndResetsToTheFirstLetter()
+        {
+            GameController gc = TestGame.NewController();
+            TestScene scene = new TestScene(gc);
+            TextEntryWithPromptAndDisplay entry = new TextEntryWithPromptAndDisplay(new Rectangle(0, 0, 400, 300), scene);
+            entry.LoadContent();
+            entry.Font = TestGame.BlockFont;
+            entry.Prompt = "Name";
+            entry.MaxCharacters = 5;
+
+            entry.MoveUp();
+            entry.SelectCharacter();
+            entry.MoveLeft();
+            entry.SelectCharacter();
+            entry.MoveDown();
+            entry.SelectCharacter();
+            entry.MoveRight();
+            entry.ToggleCase();
+            entry.SelectCharacter();
+            Assert.Equal("nzMA", entry.Text);
+
+            entry.MoveDown();
+            entry.ResetState();
+            Assert.Equal("", entry.Text);
+            Assert.Equal("Name", entry.Prompt);
+            entry.SelectCharacter();
+            Assert.Equal("A", entry.Text);
+        }
     }
 }
