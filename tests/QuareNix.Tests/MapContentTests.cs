@@ -62,6 +62,16 @@ namespace QuareNix.Tests
             // The last space with the key wins.
             Assert.Same(map.GetSpace(1, 1), map.GetSpaceByKey("door"));
             Assert.Null(map.GetSpaceByKey("none"));
+
+            // Every space with the key changes.
+            map.UpdateMapSpaceFlavorByKey("door", 7);
+            map.UpdateMapSpaceTypeByKey("door", 4);
+            map.ToggleMapSpaceTypeByKey("door", 4, 5);
+            Assert.Equal(7, map.GetSpace(1, 0).TileFlavor);
+            Assert.Equal(5, map.GetSpace(1, 1).TileType);
+            map.ToggleMapSpaceTypeByKey("door", 4, 5);
+            Assert.Equal(4, map.GetSpace(1, 0).TileType);
+            Assert.Equal(0, map.GetSpace(0, 0).TileType);
         }
     }
 }
