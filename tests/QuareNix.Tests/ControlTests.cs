@@ -10,9 +10,8 @@ namespace QuareNix.Tests
         [Fact]
         public void PropertiesCombineUpTheChainAndImageBoxDrawsWithThem()
         {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
-            gc.StartScene(scene);
+            TestScene scene = TestGame.NewScene();
+            GameController gc = scene.Game;
             Panel panel = new Panel(new Rectangle(40, 30, 100, 80), scene);
             panel.IsVisible = true;
             panel.RelativeTint = new Color(255, 128, 255);
@@ -47,9 +46,8 @@ namespace QuareNix.Tests
         [Fact]
         public void MouseUpdateAndDrawReachOnlyVisibleOrActiveChildren()
         {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
-            gc.StartScene(scene);
+            TestScene scene = TestGame.NewScene();
+            GameController gc = scene.Game;
             Panel panel = new Panel(new Rectangle(40, 30, 100, 80), scene);
             panel.IsVisible = true;
             panel.IsActive = true;
@@ -83,9 +81,8 @@ namespace QuareNix.Tests
         [Fact]
         public void AnimationsSumBakeInAndAreKilled()
         {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
-            gc.StartScene(scene);
+            TestScene scene = TestGame.NewScene();
+            GameController gc = scene.Game;
             ImageBox box = new ImageBox(new Rectangle(10, 10, 10, 10), scene);
             box.IsActive = true;
             ControlPropertyAnimation move = new ControlPropertyAnimation(ControlPropertyAnimation.Targets.XLOC, 100, 800);
@@ -167,9 +164,8 @@ namespace QuareNix.Tests
         [Fact]
         public void ButtonClicksOnPressAndReleaseAndDrawsItsState()
         {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
-            gc.StartScene(scene);
+            TestScene scene = TestGame.NewScene();
+            GameController gc = scene.Game;
             Button button = new Button(new Rectangle(20, 20, 60, 20), scene);
             button.IsVisible = true;
             button.ButtonImage = TestGame.Solid(1, 1, Color.Red);

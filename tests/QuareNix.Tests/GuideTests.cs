@@ -80,9 +80,8 @@ namespace QuareNix.Tests
         [Fact]
         public void GuideKeyboardHoldsTheGameUntilTextOrBArrives()
         {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
-            gc.StartScene(scene);
+            TestScene scene = TestGame.NewScene();
+            GameController gc = scene.Game;
             StopwatchTimer sw = new StopwatchTimer();
             sw.SecondsUntilStart = 0.2f;
             sw.SecondsUntilExpire = 1;

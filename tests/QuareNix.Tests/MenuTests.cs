@@ -13,9 +13,7 @@ namespace QuareNix.Tests
         /// </summary>
         private static Menu NewMenu(out TestScene scene, int items)
         {
-            GameController gc = TestGame.NewController();
-            scene = new TestScene(gc);
-            gc.StartScene(scene);
+            scene = TestGame.NewScene();
             Menu menu = new Menu(new Rectangle(10, 10, 180, 130), scene);
             menu.SetupMenu(TestGame.BlockFont, "Main", TestGame.Solid(6, 6, Color.White), 2, 2);
             for (int i = 0; i < items; i++)

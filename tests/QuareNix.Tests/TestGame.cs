@@ -69,6 +69,17 @@ namespace QuareNix.Tests
             return new GameController(Instance.GraphicsDevice, Instance.Content, new TestStyle(), null);
         }
 
+        /// <summary>
+        /// A new controller running a new scene, as a game starts one.
+        /// </summary>
+        public static TestScene NewScene()
+        {
+            GameController gc = NewController();
+            TestScene scene = new TestScene(gc);
+            gc.StartScene(scene);
+            return scene;
+        }
+
         public static Texture2D White
         {
             get { return white ?? (white = Solid(1, 1, Color.White)); }

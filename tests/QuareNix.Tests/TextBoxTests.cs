@@ -9,9 +9,8 @@ namespace QuareNix.Tests
         [Fact]
         public void TextBoxAlignsOneLineAndWrapsWordsOnMany()
         {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
-            gc.StartScene(scene);
+            TestScene scene = TestGame.NewScene();
+            GameController gc = scene.Game;
             TextBox right = new TextBox(new Rectangle(10, 10, 100, 10), scene);
             right.IsVisible = true;
             right.Font = TestGame.BlockFont;
@@ -37,9 +36,8 @@ namespace QuareNix.Tests
         [Fact]
         public void HeaderAndIconBoxesPlaceTheirText()
         {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
-            gc.StartScene(scene);
+            TestScene scene = TestGame.NewScene();
+            GameController gc = scene.Game;
             TextBoxWithHeader header = new TextBoxWithHeader(new Rectangle(10, 100, 100, 40), scene);
             header.IsVisible = true;
             header.HeaderFont = TestGame.BlockFont;

@@ -9,9 +9,7 @@ namespace QuareNix.Tests
         [Fact]
         public void SelectsCharactersUpToTheLimitAndErasesTheLast()
         {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
-            gc.StartScene(scene);
+            TestScene scene = TestGame.NewScene();
             TextEntryWithPromptAndDisplay entry = new TextEntryWithPromptAndDisplay(new Rectangle(0, 0, 400, 300), scene);
             entry.LoadContent();
             entry.MaxCharacters = 3;
@@ -32,8 +30,7 @@ namespace QuareNix.Tests
         [Fact]
         public void GridWrapsOnEachEdgeAndResetsToTheFirstLetter()
         {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
+            TestScene scene = new TestScene(TestGame.NewController());
             TextEntryWithPromptAndDisplay entry = new TextEntryWithPromptAndDisplay(new Rectangle(0, 0, 400, 300), scene);
             entry.LoadContent();
             entry.Font = TestGame.BlockFont;

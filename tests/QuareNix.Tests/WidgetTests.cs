@@ -8,18 +8,10 @@ namespace QuareNix.Tests
 {
     public class WidgetTests
     {
-        private static TestScene NewScene()
-        {
-            GameController gc = TestGame.NewController();
-            TestScene scene = new TestScene(gc);
-            gc.StartScene(scene);
-            return scene;
-        }
-
         [Fact]
         public void StatusBarFillsInProportionAndShrinksItsHighlight()
         {
-            TestScene scene = NewScene();
+            TestScene scene = TestGame.NewScene();
             StatusBar bar = new StatusBar(new Rectangle(0, 10, 200, 20), scene);
             bar.IsVisible = true;
             bar.IsActive = true;
@@ -53,7 +45,7 @@ namespace QuareNix.Tests
         [Fact]
         public void ToolbarTabsTakeClicksAndRaiseTabClickedOnAChange()
         {
-            TestScene scene = NewScene();
+            TestScene scene = TestGame.NewScene();
             Toolbar bar = new Toolbar(50, new Rectangle(0, 0, 200, 20), scene);
             bar.IsVisible = true;
             bar.Font = TestGame.BlockFont;
@@ -90,7 +82,7 @@ namespace QuareNix.Tests
         [Fact]
         public void ValueStripClampsSelectsOnClickAndPulsesWhileActive()
         {
-            TestScene scene = NewScene();
+            TestScene scene = TestGame.NewScene();
             ValueStrip strip = new ValueStrip(new Rectangle(0, 0, 200, 30), scene);
             strip.IsVisible = true;
             strip.IsActive = true;
@@ -121,7 +113,7 @@ namespace QuareNix.Tests
         [Fact]
         public void TileMapDrawsItsLayersUnderItsChildren()
         {
-            TestScene scene = NewScene();
+            TestScene scene = TestGame.NewScene();
             Panel panel = new Panel(new Rectangle(20, 10, 100, 100), scene);
             panel.IsVisible = true;
             TileMap map = new TileMap(3, 2, 10, 10, new Rectangle(5, 5, 30, 20), panel);
