@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using QuareNix;
@@ -65,10 +66,16 @@ namespace QuareNix.Tests
             shown.MouseClick += (c, e) => at = new Point(e.X, e.Y);
             hidden.MouseClick += (c, e) => Assert.Fail("hidden button clicked");
 
+            ValueStrip strip = new ValueStrip(new Rectangle(40, 10, 40, 20), panel);
+            strip.IsVisible = true;
+            strip.SetupValues(new List<string> { "a", "b" }, null, null);
+
             scene.MouseMoved(55, 45);
             scene.MouseButtonDown(55, 45, true, false);
             scene.MouseButtonUp(55, 45, true, false);
             Assert.Equal(new Point(15, 15), at);
+            scene.MouseButtonDown(110, 45, true, false);
+            Assert.Equal(1, strip.GetValue());
 
             TestGame.Frames(gc, 1, 50);
             Assert.Equal(60, shown.Top);
