@@ -166,6 +166,10 @@ namespace QuareNix
             e.Velocity.X = vel.X;
             e.Velocity.Y = vel.Y;
 
+            // A freed slot may hold a faded alpha, so start opaque in the manager's colour
+            e.CurrentAlpha = 1.0f;
+            e.Tint = this.tint;
+
             // Set active last. No real reason, but it makes sense
             e.Active = true;
         }
