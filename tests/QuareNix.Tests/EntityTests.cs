@@ -16,7 +16,7 @@ namespace QuareNix.Tests
         [Fact]
         public void EntityManagerMovesAgesDrawsAndCollidesItsEntities()
         {
-            EntityManager manager = new EntityManager(1, TestGame.Solid(4, 4, Color.White), Color.White);
+            EntityManager manager = new EntityManager(1, TestGame.Solid(4, 4, Color.White), Color.Blue);
             manager.AddImage(TestGame.Solid(4, 4, Color.Red));
             manager.AddEntity(new Vector2(20, 20), new Vector2(0.1f, 0), 5, 300);
             Entity spark = new Entity(0);
@@ -31,7 +31,7 @@ namespace QuareNix.Tests
 
             manager.Update(Elapsed(200));
             Color[,] pixels = TestGame.Render(sb => { sb.Begin(); manager.Draw(new Vector2(0, 100), sb); sb.End(); });
-            Assert.Equal(Color.White, pixels[40, 120]);
+            Assert.Equal(Color.Blue, pixels[40, 120]);
             Assert.Equal(Color.Red, pixels[60, 120]);
 
             // The first runs out; the spark, twice its size, fades from 0.45.
@@ -42,6 +42,11 @@ namespace QuareNix.Tests
             Assert.Equal(0, manager.GetCollisionValue(new BoundingSphere(new Vector3(50, 20, 0), 1)));
             Assert.Equal(7, manager.GetCollisionValue(new BoundingSphere(new Vector3(62, 22, 0), 1)));
             Assert.Equal(0, manager.GetCollisionValue(new BoundingSphere(new Vector3(62, 22, 0), 1)));
+
+            // The slot the first one freed is reused, opaque and in the manager's colour.
+            manager.AddEntity(new Vector2(100, 20), Vector2.Zero, 9, 1000);
+            pixels = TestGame.Render(sb => { sb.Begin(); manager.Draw(new Vector2(0, 100), sb); sb.End(); });
+            Assert.Equal(Color.Blue, pixels[100, 120]);
         }
 
         [Fact]
