@@ -640,9 +640,9 @@ namespace QuareNix
         {
             if (m_blnShowWindowTrimming && CurrentTrimIndex >= 0 && CurrentTrimIndex < WindowTrimings.Count)
             {
-                // Drawn at the absolute position with the stored size, tinted by the inherited
-                // tint. Alpha, scale and rotation are not applied here.
-                Rectangle frame = new Rectangle(Left, Top, RelativePosition.Width, RelativePosition.Height);
+                // Drawn at the absolute position with the frame's own size, shadows included,
+                // tinted by the inherited tint. Alpha, scale and rotation are not applied here.
+                Rectangle frame = new Rectangle(Left, Top, WindowTrimings[CurrentTrimIndex].Width, WindowTrimings[CurrentTrimIndex].Height);
                 sb.Draw(WindowTrimings[CurrentTrimIndex], frame, Tint);
             }
         }

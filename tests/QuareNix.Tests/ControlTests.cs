@@ -161,10 +161,11 @@ namespace QuareNix.Tests
             Assert.Equal(Color.Lime, pixels[56, 35]);
             Assert.Equal(Color.White, pixels[59, 35]);
             Assert.Equal(Color.White, pixels[40, 49]);
-            // The shadows: clear at the top of the right one, grey below it and along the bottom.
-            Assert.Equal(Color.White, pixels[56, 71]);
-            Assert.InRange(pixels[56, 85].R, 150, 156);
-            Assert.InRange(pixels[40, 96].R, 150, 156);
+            // The shadows, outside the shrunk surface: clear at the top of the right one, grey
+            // below it and along the bottom.
+            Assert.Equal(Color.White, pixels[58, 71]);
+            Assert.InRange(pixels[58, 85].R, 150, 156);
+            Assert.InRange(pixels[40, 98].R, 150, 156);
             Assert.Equal(Color.Blue, pixels[35, 85]);
         }
 
