@@ -12,6 +12,8 @@ namespace QuareNix
 	public class EntityManager
 	{
 		const int DEFAULT_SIZE = 2000;
+		// The values an entity added by values starts from; never changed.
+		static readonly Entity Blank = new Entity(-1);
 		List<Entity> entities;
 		Queue<int> freeList;
 		Rectangle dest;
@@ -138,9 +140,9 @@ namespace QuareNix
 			{
 				if (e.Active)
 				{
-					// Location is treated as the image's top-left corner here.
-					es.Center.X = e.Location.X + this.imageCenterPoint.X;
-					es.Center.Y = e.Location.Y + this.imageCenterPoint.Y;
+					// Location is the image's centre, as Draw places it.
+					es.Center.X = e.Location.X;
+					es.Center.Y = e.Location.Y;
 					if (es.Intersects(bs))
 					{
                         rv = e.Value;
@@ -156,6 +158,11 @@ namespace QuareNix
         {
             Entity e = GetFreeEntity();
 
+            // A freed slot keeps what it last held, so start from a new entity's values in the
+            // manager's colour
+            e.CopyDataFromTemplate(Blank);
+            e.Tint = this.tint;
+
             // Passed in
             e.Lifetime = life;
             e.Value = val;
@@ -165,10 +172,6 @@ namespace QuareNix
             e.Location.Y = loc.Y;
             e.Velocity.X = vel.X;
             e.Velocity.Y = vel.Y;
-
-            // A freed slot may hold a faded alpha, so start opaque in the manager's colour
-            e.CurrentAlpha = 1.0f;
-            e.Tint = this.tint;
 
             // Set active last. No real reason, but it makes sense
             e.Active = true;
@@ -219,10 +222,10 @@ namespace QuareNix
                     // Set our destination and scale it if needed
 					dest.X = (int)(e.Location.X + offset.X);
 					dest.Y = (int)(e.Location.Y + offset.Y);
-                    // A negative ImageIndex gives a 2x2 rectangle, so text-only entities still get
-                    // a position.
-                    dest.Width = e.ImageIndex < 0 ? 2 : EntityImageSources[e.ImageIndex].Width;
-                    dest.Height = e.ImageIndex < 0 ? 2 : EntityImageSources[e.ImageIndex].Height;
+                    // An ImageIndex with no image gives a 2x2 rectangle, so text-only entities still
+                    // get a position.
+                    dest.Width = e.ImageIndex < 0 || e.ImageIndex >= EntityImageSources.Count ? 2 : EntityImageSources[e.ImageIndex].Width;
+                    dest.Height = e.ImageIndex < 0 || e.ImageIndex >= EntityImageSources.Count ? 2 : EntityImageSources[e.ImageIndex].Height;
 
                     // Apply alpha and scale to our tint and recangle
                     actualColor = e.Tint * e.CurrentAlpha;

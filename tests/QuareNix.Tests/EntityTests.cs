@@ -40,13 +40,28 @@ namespace QuareNix.Tests
             Assert.Equal(Color.Black, pixels[50, 120]);
             Assert.Equal(new Color(114, 0, 0), pixels[56, 116]);
             Assert.Equal(0, manager.GetCollisionValue(new BoundingSphere(new Vector3(50, 20, 0), 1)));
-            Assert.Equal(7, manager.GetCollisionValue(new BoundingSphere(new Vector3(62, 22, 0), 1)));
-            Assert.Equal(0, manager.GetCollisionValue(new BoundingSphere(new Vector3(62, 22, 0), 1)));
+            // The spark collides about its centre, where it is drawn.
+            Assert.Equal(7, manager.GetCollisionValue(new BoundingSphere(new Vector3(58, 18, 0), 1)));
+            Assert.Equal(0, manager.GetCollisionValue(new BoundingSphere(new Vector3(58, 18, 0), 1)));
 
-            // The slot the first one freed is reused, opaque and in the manager's colour.
+            // The freed slots are reused, opaque, unscaled, with the first image in the manager's
+            // colour, whatever they held.
             manager.AddEntity(new Vector2(100, 20), Vector2.Zero, 9, 1000);
+            manager.AddEntity(new Vector2(140, 20), Vector2.Zero, 9, 1000);
             pixels = TestGame.Render(sb => { sb.Begin(); manager.Draw(new Vector2(0, 100), sb); sb.End(); });
             Assert.Equal(Color.Blue, pixels[100, 120]);
+            Assert.Equal(Color.Blue, pixels[140, 120]);
+            Assert.Equal(Color.Black, pixels[137, 117]);
+
+            // A manager with a font and no image draws an entity's text.
+            EntityManager words = new EntityManager(1, TestGame.BlockFont);
+            Entity label = new Entity(0);
+            label.Location = new Vector2(30, 60);
+            label.Lifetime = 1000;
+            label.Text = "a";
+            words.AddEntity(label);
+            pixels = TestGame.Render(sb => { sb.Begin(); words.Draw(Vector2.Zero, sb); sb.End(); });
+            Assert.Equal(Color.White, pixels[32, 62]);
         }
 
         [Fact]
