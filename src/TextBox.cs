@@ -39,12 +39,18 @@ namespace QuareNix
 
         /// <summary>
         /// Returns the length of the leading word plus the spaces after it, so the spaces stay
-        /// attached to that word. When there is no space, or the text starts with one, the whole
-        /// rest of the text counts as one word. For example, "ab  cd" gives 4.
+        /// attached to that word. A newline ends a word and stays in it. When there is no space
+        /// or newline, or the text starts with a space, the whole rest of the text counts as one
+        /// word. For example, "ab  cd" gives 4 and "ab\ncd" gives 3.
         /// </summary>
         private int GetFirstWordLength(string txt)
         {
             int ind = txt.IndexOf(" ");
+            int newline = txt.IndexOf("\n");
+            if (newline >= 0 && (ind < 0 || newline < ind))
+            {
+                ind = newline + 1;
+            }
             if (ind <= 0)
             {
                 ind = txt.Length;
@@ -100,6 +106,12 @@ namespace QuareNix
                 {
                     this.listLines.Add(line);
                     line = word;
+                    // A newline word that starts a line ends it too
+                    if (word.Contains("\n"))
+                    {
+                        this.listLines.Add(line);
+                        line = string.Empty;
+                    }
                 }
             }
 

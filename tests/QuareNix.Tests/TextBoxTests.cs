@@ -21,6 +21,16 @@ namespace QuareNix.Tests
             wrapped.Font = TestGame.BlockFont;
             wrapped.MultiLine = true;
             wrapped.Text = "aa bb cc";
+            TextBox broken = new TextBox(new Rectangle(60, 30, 40, 60), scene);
+            broken.IsVisible = true;
+            broken.Font = TestGame.BlockFont;
+            broken.MultiLine = true;
+            broken.Text = "aa\nbb cc";
+            TextBox overflow = new TextBox(new Rectangle(110, 30, 40, 60), scene);
+            overflow.IsVisible = true;
+            overflow.Font = TestGame.BlockFont;
+            overflow.MultiLine = true;
+            overflow.Text = "aaaa b\nc";
 
             Color[,] pixels = TestGame.Render(gc);
             Assert.Equal(Color.White, pixels[94, 12]);
@@ -31,6 +41,11 @@ namespace QuareNix.Tests
             Assert.Equal(Color.White, pixels[36, 42]);
             Assert.Equal(Color.White, pixels[49, 42]);
             Assert.Equal(Color.Black, pixels[51, 42]);
+            // A newline inside a word, or in a word that overflows, ends its row: "aa", "bb cc"
+            // and "aaaa ", "b", "c".
+            Assert.Equal(Color.White, pixels[90, 38]);
+            Assert.Equal(Color.White, pixels[112, 48]);
+            Assert.Equal(Color.Black, pixels[112, 51]);
         }
 
         [Fact]
