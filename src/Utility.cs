@@ -353,10 +353,12 @@ namespace QuareNix
 		    intersectionPoint = new Vector2(0.0f, 0.0f);
 		    
 		    // Near-zero d2 means parallel; only overlapping segments then count, reported at the
-		    // midpoint of a-b.
+		    // midpoint of a-b. On one line, c-d overlaps where its span along a-b meets a-b's own.
 		    if (Math.Abs(d2) <= 0.00001f)
 		    {
-		        if (Math.Abs(r) <= 0.00001f && Math.Abs(s) <= 0.00001f)
+		        float tc = Vector2.Dot(c - a, b - a);
+		        float td = Vector2.Dot(d - a, b - a);
+		        if (Math.Abs(r) <= 0.00001f && Math.Abs(s) <= 0.00001f && Math.Max(tc, td) >= 0 && Math.Min(tc, td) <= (b - a).LengthSquared())
 		        {
 		            returnval = true;
 		            intersectionPoint = (a + b) / 2.0f;

@@ -44,6 +44,7 @@ namespace QuareNix.Tests
             Assert.Equal(new Vector2(5, 5), hit);
             Assert.True(Utility.CollidesWith(new Vector2(0, 0), new Vector2(4, 0), new Vector2(2, 0), new Vector2(8, 0), out hit));
             Assert.Equal(new Vector2(2, 0), hit);
+            Assert.False(Utility.CollidesWith(new Vector2(0, 0), new Vector2(4, 0), new Vector2(6, 0), new Vector2(8, 0), out hit));
             Assert.False(Utility.CollidesWith(new Vector2(0, 0), new Vector2(4, 4), new Vector2(0, 10), new Vector2(10, 0), out hit));
 
             Rectangle box = new Rectangle(0, 0, 10, 10);
