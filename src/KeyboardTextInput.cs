@@ -31,12 +31,12 @@ namespace QuareNix
 
         private void AddCharPress(char c)
         {
-            // Char 8 deletes the last character, but after a stored 8 it is appended instead.
+            // Char 8 deletes the last character, and on empty text it is dropped.
             if (c == 8 && _textBuffer.Length > 0 && _textBuffer[_textBuffer.Length-1] != 8)
             {
                 _textBuffer.Length -= 1;
             }
-            else
+            else if (c != 8)
             {
                 _textBuffer.Append(c);
             }
