@@ -16,8 +16,8 @@ namespace QuareNix
             : base(loc, p)
         {
             DrawLocation = new Rectangle(this.Left, this.Top, loc.Width, loc.Height);
-            // The rotation origin is half the control's starting size, and it is not updated if
-            // the size changes later.
+            // Replaced at each rotated draw by the centre of Source, since the origin is in source
+            // pixels.
             RotationPoint = new Vector2(loc.Width/2,loc.Height/2);
         }
 
@@ -54,6 +54,8 @@ namespace QuareNix
                     // to the centre of the box to keep the image where the unrotated one would be.
                     DrawLocation.X += (DrawLocation.Width / 2);
                     DrawLocation.Y += (DrawLocation.Height / 2);
+                    RotationPoint.X = Source.Width / 2f;
+                    RotationPoint.Y = Source.Height / 2f;
                     sb.Draw(Image, DrawLocation, Source, DrawColor, this.Rotation, RotationPoint, SpriteEffects.None, 0.0f);
                 }
             }

@@ -42,6 +42,16 @@ namespace QuareNix.Tests
             Color drawn = pixels[70, 47];
             Assert.InRange(drawn.R, 62, 66);
             Assert.InRange(drawn.B, 126, 130);
+
+            // An image smaller than its box turns about its own centre, filling the box.
+            ImageBox bar = new ImageBox(new Rectangle(200, 100, 40, 40), scene);
+            bar.IsVisible = true;
+            bar.Image = TestGame.Solid(8, 2, Color.White);
+            bar.Source = new Rectangle(0, 0, 8, 2);
+            bar.RelativeRotation = MathHelper.PiOver2;
+            pixels = TestGame.Render(gc);
+            Assert.Equal(Color.White, pixels[202, 102]);
+            Assert.Equal(Color.White, pixels[237, 137]);
         }
 
         [Fact]
