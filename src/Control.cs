@@ -35,7 +35,7 @@ namespace QuareNix
         /// <summary>
         /// Milliseconds left before all animations are dropped; -1 means no kill is pending.
         /// </summary>
-        protected int KillAnimationsCountDown;
+        protected float KillAnimationsCountDown;
 
         /// <summary>
         /// Packed colour used for shadow pixels in the frame texture.
@@ -586,7 +586,7 @@ namespace QuareNix
             {
                 if (KillAnimationsCountDown >= 0)
                 {
-                    KillAnimationsCountDown -= gt.ElapsedGameTime.Milliseconds;
+                    KillAnimationsCountDown -= (float)gt.ElapsedGameTime.TotalMilliseconds;
 
                     if (KillAnimationsCountDown < 0)
                     {

@@ -29,7 +29,7 @@ namespace QuareNix
         public Targets TargetProperty;    // which property the animation will alter
         public EasingTypes EasingFunction;// easing function to use
 
-        protected int CurrentTime;        // ticker for time
+        protected double CurrentTime;     // ticker for time, in ms
         protected float CurrentPercentage; // percentage complete
 
         public ControlPropertyAnimation(Targets targetProp, float totalVal, int aTime)
@@ -109,8 +109,8 @@ namespace QuareNix
 
         public void Update(GameTime gt)
         {
-            CurrentTime += gt.ElapsedGameTime.Milliseconds;
-            int relativeTime = CurrentTime - StartDelay;
+            CurrentTime += gt.ElapsedGameTime.TotalMilliseconds;
+            double relativeTime = CurrentTime - StartDelay;
             
             // During StartDelay the percentage keeps its previous value, which is 0 on a fresh
             // animation.
@@ -123,8 +123,8 @@ namespace QuareNix
                     // CurrentTime 2700 gives 2500 % 1000 = 500, which is 0.5.
                     relativeTime %= AnimationTime;
                 }
-                // The cast keeps the division from truncating to 0.
-                CurrentPercentage = relativeTime / (float)AnimationTime;
+                // Past its end an animation that does not repeat stays at its full change.
+                CurrentPercentage = (float)System.Math.Min(relativeTime / AnimationTime, 1.0);
             }
         }
     }

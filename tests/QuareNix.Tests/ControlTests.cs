@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -129,6 +130,13 @@ namespace QuareNix.Tests
             Assert.False(box.HasAnimations);
             Assert.Equal(110, box.Left);
             Assert.Equal(0.5f, box.RelativeAlpha);
+
+            // Every millisecond of a long frame counts, and a single run stops at its full change.
+            ControlPropertyAnimation slide = new ControlPropertyAnimation(ControlPropertyAnimation.Targets.XLOC, 100, 2000);
+            slide.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromTicks(15005000)));
+            Assert.Equal(75.025f, slide.CurrentValue, 0.001f);
+            slide.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1)));
+            Assert.Equal(100f, slide.CurrentValue);
         }
 
         /// <summary>
