@@ -90,31 +90,31 @@ namespace QuareNix
             // move it.
             if (StartDelay > 0)
             {
-                StartDelay -= gt.ElapsedGameTime.Milliseconds;
+                StartDelay -= (int)gt.ElapsedGameTime.TotalMilliseconds;
                 return;
             }
 
             if (Lifetime > 0)
             {
-                Lifetime -= gt.ElapsedGameTime.Milliseconds;
+                Lifetime -= (int)gt.ElapsedGameTime.TotalMilliseconds;
             }
 
             // Velocity is updated before position, so the new acceleration already affects this
             // frame's movement.
-            Velocity.X += Acceleration.X * gt.ElapsedGameTime.Milliseconds;
-            Velocity.Y += Acceleration.Y * gt.ElapsedGameTime.Milliseconds;
+            Velocity.X += Acceleration.X * (float)gt.ElapsedGameTime.TotalMilliseconds;
+            Velocity.Y += Acceleration.Y * (float)gt.ElapsedGameTime.TotalMilliseconds;
 
-            Location.X += (Velocity.X * gt.ElapsedGameTime.Milliseconds);
-            Location.Y += (Velocity.Y * gt.ElapsedGameTime.Milliseconds);
+            Location.X += (Velocity.X * (float)gt.ElapsedGameTime.TotalMilliseconds);
+            Location.Y += (Velocity.Y * (float)gt.ElapsedGameTime.TotalMilliseconds);
 
             if (RotationVelocity != 0)
             {
-                CurrentRotation = Utility.WrapAngle(CurrentRotation + (RotationVelocity * gt.ElapsedGameTime.Milliseconds));
+                CurrentRotation = Utility.WrapAngle(CurrentRotation + (RotationVelocity * (float)gt.ElapsedGameTime.TotalMilliseconds));
             }
 
             if (ScaleVelocity != 0)
             {
-                CurrentScale += ScaleVelocity * gt.ElapsedGameTime.Milliseconds;
+                CurrentScale += ScaleVelocity * (float)gt.ElapsedGameTime.TotalMilliseconds;
             }
 
             // Fades linearly from alpha 1 at FadeOutStart down to 0. Example: FadeOutStart 500 and

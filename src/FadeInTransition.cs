@@ -32,7 +32,7 @@ namespace QuareNix
 
         public override void Update(GameTime gt)
         {
-            FadeCounter -= gt.ElapsedGameTime.Milliseconds;
+            FadeCounter -= (int)gt.ElapsedGameTime.TotalMilliseconds;
             if (FadeCounter <= 0)
             {
                 blnDone = true;

@@ -25,7 +25,7 @@ namespace QuareNix
 
         public override void Update(GameTime gt)
         {
-            FadeCounter -= gt.ElapsedGameTime.Milliseconds;
+            FadeCounter -= (int)gt.ElapsedGameTime.TotalMilliseconds;
             // The counter is clamped at zero so the final draw uses a fully faded colour.
             if (FadeCounter <= 0)
             {

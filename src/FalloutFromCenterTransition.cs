@@ -120,8 +120,8 @@ namespace QuareNix
 
       public override void Update(GameTime gt)
       {
-          CurrentTime -= gt.ElapsedGameTime.Milliseconds;
-          CurrentWaveTime -= gt.ElapsedGameTime.Milliseconds;
+          CurrentTime -= (int)gt.ElapsedGameTime.TotalMilliseconds;
+          CurrentWaveTime -= (int)gt.ElapsedGameTime.TotalMilliseconds;
           // A new wave starts counting down every WaveDelay milliseconds; waves at or below
           // CurrentWave all tick together.
           if (CurrentWaveTime <= 0)
@@ -134,7 +134,7 @@ namespace QuareNix
           {
               if (i <= CurrentWave)
               {
-                  WaveCounters[i] -= gt.ElapsedGameTime.Milliseconds;
+                  WaveCounters[i] -= (int)gt.ElapsedGameTime.TotalMilliseconds;
               }
           }
 

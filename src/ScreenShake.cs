@@ -101,7 +101,7 @@ namespace QuareNix
         {
             if (!IsDone)
             {
-                currentTime -= gt.ElapsedGameTime.Milliseconds;
+                currentTime -= (int)gt.ElapsedGameTime.TotalMilliseconds;
                 if (currentTime <= 0)
                 {
                     NextShake();

@@ -121,7 +121,7 @@ namespace QuareNix
         {
             if (CurrentFadeState != FadeStates.NONE)
             {
-                CurrentFadeTimer -= gt.ElapsedGameTime.Milliseconds;
+                CurrentFadeTimer -= (int)gt.ElapsedGameTime.TotalMilliseconds;
                 // The timer is clamped at zero so the computed volume never goes negative on a
                 // long frame.
                 if (CurrentFadeTimer < 0) 

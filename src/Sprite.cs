@@ -128,7 +128,7 @@ namespace QuareNix
         {
             if (animating)
             {
-                CurrentCount -= gt.ElapsedGameTime.Milliseconds;
+                CurrentCount -= (int)gt.ElapsedGameTime.TotalMilliseconds;
                 if (CurrentCount <= 0)
                 {
                     FrameX += 1;
@@ -149,7 +149,7 @@ namespace QuareNix
 
             if (ScaleAnimationCounter > 0)
             {
-                ScaleAnimationCounter -= gt.ElapsedGameTime.Milliseconds;
+                ScaleAnimationCounter -= (int)gt.ElapsedGameTime.TotalMilliseconds;
                 if (ScaleAnimationCounter <= 0)
                 {
                     // When the timer ends, scale snaps back to 1 rather than keeping the final
@@ -158,13 +158,13 @@ namespace QuareNix
                 }
                 else
                 {
-                    Scale += ScalePerTick * gt.ElapsedGameTime.Milliseconds;
+                    Scale += ScalePerTick * (float)gt.ElapsedGameTime.TotalMilliseconds;
                 }
             }
 
             if (FadeAnimationCounter > 0)
             {
-                FadeAnimationCounter -= gt.ElapsedGameTime.Milliseconds;
+                FadeAnimationCounter -= (int)gt.ElapsedGameTime.TotalMilliseconds;
                 if (FadeAnimationCounter <= 0)
                 {
                     // Alpha ends at exactly 0 whatever the accumulated steps gave.
@@ -172,7 +172,7 @@ namespace QuareNix
                 }
                 else
                 {
-                    Alpha -= FadePerTick * gt.ElapsedGameTime.Milliseconds;
+                    Alpha -= FadePerTick * (float)gt.ElapsedGameTime.TotalMilliseconds;
                 }
             }
 

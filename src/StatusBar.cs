@@ -83,7 +83,7 @@ namespace QuareNix
 		public override void Update (GameTime gt)
 		{
 			if(CurrentHighlightTimer > 0){
-				CurrentHighlightTimer -= gt.ElapsedGameTime.Milliseconds;
+				CurrentHighlightTimer -= (int)gt.ElapsedGameTime.TotalMilliseconds;
 				// Linear shrink, e.g. timer 150 of 300 with value -20 gives length -10.
 				CurrentHighlightLength = CurrentHighlightTimer * HighlightValue / HighlightTime;
 			}

@@ -52,7 +52,7 @@ namespace QuareNix
             {
                 if (runningTimers[i].Running)
                 {
-                    runningTimers[i].Advance(gt.ElapsedGameTime.Milliseconds);
+                    runningTimers[i].Advance((float)gt.ElapsedGameTime.TotalMilliseconds);
                 }
                 if (!runningTimers[i].Running)
                 {

@@ -100,8 +100,9 @@ namespace QuareNix.Tests
             Assert.Equal(1f, e.CurrentRotation, 0.001f);
             Assert.Equal(2f, e.CurrentScale, 0.001f);
             Assert.Equal(0.75f, e.CurrentAlpha, 0.001f);
-            e.Update(Elapsed(300));
-            Assert.Equal(-2f * MathHelper.Pi + 4, e.CurrentRotation, 0.001f);
+            // A frame of over a second counts in full.
+            e.Update(Elapsed(1300));
+            Assert.Equal(14 - 4f * MathHelper.Pi, e.CurrentRotation, 0.001f);
         }
 
         /// <summary>
