@@ -31,8 +31,8 @@ namespace QuareNix
             // NumWaves at the corners; a diameter of 7 gives 3 and eight wave counters.
             NumWaves = diameter / 2; // only works for uneven amounts
 
-            // The transition ends after one fall time per wave, independent of WaveDelay.
-            TotalTime = individualFallTime * NumWaves;
+            // The transition ends once the last wave, started NumWaves delays in, has fallen.
+            TotalTime = individualFallTime + waveTime * NumWaves;
             FallTime = individualFallTime;
             if (FallTime > TotalTime)
             {

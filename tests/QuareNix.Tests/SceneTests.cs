@@ -99,7 +99,7 @@ namespace QuareNix.Tests
             Assert.Equal(Color.Blue, pixels[300, 180]);
             Assert.Equal(Color.Red, pixels[133, 80]);
             Assert.Equal(Color.Blue, pixels[30, 20]);
-            TestGame.Frames(gc, 1, 50);
+            TestGame.Frames(gc, 3, 50);
             Assert.Null(gc.CurrentTransition);
         }
     }
