@@ -92,6 +92,10 @@ namespace QuareNix
         public void SetupMenu(SpriteFont sf, string menuLabel, Texture2D cursorImg, int visibleRows, int visibleCols)
         {
             ClearMenuItems();
+            // A second setup replaces the label, footer and cursor of the first
+            RemoveChild(txtLabel);
+            RemoveChild(txtFooter);
+            RemoveChild(imgCursor);
 
             // Start at first menu item
             currentRow = 0;
@@ -208,9 +212,8 @@ namespace QuareNix
             {
                 // Show footer text
                 txtFooter.Text = (currentPage + 1).ToString() + "/" + NumPages.ToString();
-                // Centres the page number horizontally. It is measured with Font although the
-                // footer draws with SmallFont.
-                txtFooter.RelativePosition.X = (RelativePosition.Width - (int)(Font.MeasureString(txtFooter.Text).X)) / 2;
+                // Centres the page number horizontally, measured in the footer's own font.
+                txtFooter.RelativePosition.X = (RelativePosition.Width - (int)(txtFooter.Font.MeasureString(txtFooter.Text).X)) / 2;
                 txtFooter.IsVisible = true;
             }
             else
