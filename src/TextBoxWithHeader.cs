@@ -88,9 +88,9 @@ namespace QuareNix
 
 					if (txtHeaderText.Font != null)
 					{
-						// Detail text moves to start just below the header font's line height and
-						// fills the remaining height.
-						txtDetailText.RelativePosition.Y = txtHeaderText.Font.LineSpacing;
+						// Detail text moves to start just below the header's line, inset as the header
+						// is, and fills the remaining height.
+						txtDetailText.RelativePosition.Y = txtHeaderText.RelativePosition.Y + txtHeaderText.Font.LineSpacing;
 						txtDetailText.RelativePosition.Height = this.RelativePosition.Height - txtDetailText.RelativePosition.Y;
 					}
 				}
