@@ -93,7 +93,7 @@ namespace QuareNix
 
 			if (IsVisible) {
 				DrawFrame (sb);
-				nc = Utility.GetTintedColor (TextColor, Tint);
+				nc = Utility.GetTintedColor (TextColor, Tint) * Alpha;
 				int ofs = 0;
 				// With window trimming shown, the icon and text are inset 8 pixels from the left
 				// edge.
@@ -111,7 +111,7 @@ namespace QuareNix
 					// imgUsed is the space taken before the text: inset, icon width and an 8 pixel
 					// gap, e.g. 8 + 24 + 8 = 40.
 					imgUsed += ImageSource.Width + 8;
-					sb.Draw (Image, imgLoc, ImageSource, Tint);
+					sb.Draw (Image, imgLoc, ImageSource, Tint * Alpha);
 				}
 				if (Font != null && !string.IsNullOrEmpty (Text)) {
 					// Text is aligned only within the width left after the icon.
