@@ -60,9 +60,9 @@ namespace QuareNix
             // A missing layer index reads as tile 0. A negative layer index is not guarded.
             if (layer < _Layers.Count)
             {
-                // Pixel coordinates are converted to tile cells by integer division. Example: x 70
-                // with 32-pixel tiles gives column 2.
-                returnVal = _Layers[layer].GetTileValue(x / _TileWidth, y / _TileHeight);
+                // Pixel coordinates are converted to tile cells by rounding down, so a point left of
+                // or above the map is outside it. Example: x 70 with 32-pixel tiles gives column 2.
+                returnVal = _Layers[layer].GetTileValue((int)Math.Floor((double)x / _TileWidth), (int)Math.Floor((double)y / _TileHeight));
             }
 
             return returnVal;
