@@ -118,8 +118,8 @@ namespace QuareNix
             {
                 if (Repeats)
                 {
-                    // AnimationTime must be positive, since % by zero throws
-                    // DivideByZeroException. Example: AnimationTime 1000, StartDelay 200,
+                    // AnimationTime must be positive, since % by zero gives no number (NaN).
+                    // Example: AnimationTime 1000, StartDelay 200,
                     // CurrentTime 2700 gives 2500 % 1000 = 500, which is 0.5.
                     relativeTime %= AnimationTime;
                 }
