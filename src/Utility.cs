@@ -207,15 +207,14 @@ namespace QuareNix
         }
 
         /// <summary>
-        /// Atan of Y/X loses the quadrant, so opposite vectors give 0; X of zero gives plus or
-        /// minus 90 degrees.
+        /// In degrees, 0 to 180, whatever the quadrants: opposite vectors give 180.
         /// </summary>
         public static float GetAngleBetweenVectors(Vector2 u, Vector2 v)
         {
-            double firstAngle = System.Math.Atan(u.Y / u.X);
-            double secondAngle = System.Math.Atan(v.Y / v.X);
+            double firstAngle = System.Math.Atan2(u.Y, u.X);
+            double secondAngle = System.Math.Atan2(v.Y, v.X);
 
-            double angleBetween = secondAngle - firstAngle;
+            double angleBetween = MathHelper.WrapAngle((float)(secondAngle - firstAngle));
 
             //You could have two positive angles (helpful if you don't want the direction of the angle).
             return System.Math.Abs(MathHelper.ToDegrees((float)angleBetween));

@@ -23,6 +23,8 @@ namespace QuareNix.Tests
             Assert.Equal(135, Utility.GetFacingAngle(0, 0, 10, 10), 0.001f);
             Assert.Equal(315, Utility.GetFacingAngle(10, 10, 0, 0), 0.001f);
             Assert.Equal(45, Utility.GetAngleBetweenVectors(new Vector2(1, 0), new Vector2(1, 1)), 0.001f);
+            Assert.Equal(180, Utility.GetAngleBetweenVectors(new Vector2(1, 0), new Vector2(-1, 0)), 0.001f);
+            Assert.Equal(20, Utility.GetAngleBetweenVectors(new Vector2(-1, 0.176327f), new Vector2(-1, -0.176327f)), 0.01f);
             for (int i = 0; i < 50; i++)
             {
                 float a = Utility.GetRandomAngle();
