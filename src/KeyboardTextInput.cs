@@ -71,9 +71,10 @@ namespace QuareNix
             {
                 _keyNum = (int)k;
                 
-                // Uses Keys values as character codes, where letters and digits match ASCII; other
-                // keys in range add the raw code.
-                if (_keyNum == 8 || (_keyNum >=32 && _keyNum <= 126))
+                // Uses Keys values as character codes, taking only backspace, space, digits and
+                // letters, whose values match ASCII; other keys there (arrows, numpad, function
+                // and Windows keys) are no characters.
+                if (_keyNum == 8 || _keyNum == 32 || (_keyNum >= 48 && _keyNum <= 57) || (_keyNum >= 65 && _keyNum <= 90))
                 {                    
                     if (!_shift)
                     {

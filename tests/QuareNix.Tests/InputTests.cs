@@ -17,7 +17,7 @@ namespace QuareNix.Tests
             {
                 foreach (Keys[] held in new[]
                 {
-                    new[] { Keys.Back }, new Keys[0], new[] { Keys.H }, new Keys[0],
+                    new[] { Keys.Back }, new Keys[0], new[] { Keys.H }, new[] { Keys.H, Keys.Left }, new Keys[0],
                     new[] { Keys.LeftShift }, new[] { Keys.LeftShift, Keys.D1 }, new[] { Keys.LeftShift, Keys.H }, new[] { Keys.LeftShift },
                     new[] { Keys.D2 }, new[] { Keys.Back }, new Keys[0],
                 })
