@@ -16,21 +16,14 @@ namespace QuareNix.Tests
             right.Font = TestGame.BlockFont;
             right.Align = TextBox.AlignStyles.RIGHT;
             right.Text = "ab";
-            TextBox wrapped = new TextBox(new Rectangle(10, 30, 40, 60), scene);
-            wrapped.IsVisible = true;
-            wrapped.Font = TestGame.BlockFont;
-            wrapped.MultiLine = true;
-            wrapped.Text = "aa bb cc";
-            TextBox broken = new TextBox(new Rectangle(60, 30, 40, 60), scene);
-            broken.IsVisible = true;
-            broken.Font = TestGame.BlockFont;
-            broken.MultiLine = true;
-            broken.Text = "aa\nbb cc";
-            TextBox overflow = new TextBox(new Rectangle(110, 30, 40, 60), scene);
-            overflow.IsVisible = true;
-            overflow.Font = TestGame.BlockFont;
-            overflow.MultiLine = true;
-            overflow.Text = "aaaa b\nc";
+            foreach ((int x, string text) in new[] { (10, "aa bb cc"), (60, "aa\nbb cc"), (110, "aaaa b\nc") })
+            {
+                TextBox wrapped = new TextBox(new Rectangle(x, 30, 40, 60), scene);
+                wrapped.IsVisible = true;
+                wrapped.Font = TestGame.BlockFont;
+                wrapped.MultiLine = true;
+                wrapped.Text = text;
+            }
 
             Color[,] pixels = TestGame.Render(gc);
             Assert.Equal(Color.White, pixels[94, 12]);
