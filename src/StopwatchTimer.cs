@@ -4,8 +4,8 @@ using Microsoft.Xna.Framework;
 namespace QuareNix
 {
     /// <summary>
-    /// Runs in two phases: _timer1 is the delay before starting, _timer2 the timed run that Delta
-    /// reports on.
+    /// Runs in two phases: _startDelayTimer is the delay before starting, _runTimer the timed run
+    /// that Delta reports on.
     /// </summary>
     public class StopwatchTimer
     {
@@ -26,23 +26,23 @@ namespace QuareNix
             Reset();
         }
 
-        private readonly Timer _timer1 = new Timer();
-        private readonly Timer _timer2 = new Timer();
+        private readonly Timer _startDelayTimer = new Timer();
+        private readonly Timer _runTimer = new Timer();
 
         public bool Expired
         {
-            get { return _timer2.Expired; }
+            get { return _runTimer.Expired; }
         }
 
         public bool Started
         {
-            get { return _timer1.Expired; }
+            get { return _startDelayTimer.Expired; }
         }
 
         public void Reset()
         {
-            _timer1.Reset();
-            _timer2.Reset();
+            _startDelayTimer.Reset();
+            _runTimer.Reset();
         }
 
         public void Update(GameTime time)
@@ -50,12 +50,12 @@ namespace QuareNix
 
             // Checking Running and Expired keeps the second phase from restarting on every later
             // frame.
-            if (_timer1.Expired && !_timer2.Running && !_timer2.Expired)
+            if (_startDelayTimer.Expired && !_runTimer.Running && !_runTimer.Expired)
             {
-                _timer2.Start();
+                _runTimer.Start();
             }
 
-            if (_timer2.Expired)
+            if (_runTimer.Expired)
             {
                 if (OnStopwatchExpired != null) { OnStopwatchExpired(this); }
                 // After firing, the timer removes itself from the manager's list.
@@ -69,9 +69,9 @@ namespace QuareNix
             {
                 // Delta is 0 before the start and 1 after expiry, e.g. Vector2Lerp from (0,0) to
                 // (10,0) at 0.25 gives (2.5,0).
-                if (_timer2.Running)
+                if (_runTimer.Running)
                 {
-                    return _timer2.Delta;
+                    return _runTimer.Delta;
                 }
                 if (!Started)
                 {
@@ -125,33 +125,33 @@ namespace QuareNix
 
         public float SecondsUntilExpire
         {
-            get { return _timer2.SecondsUntilExpire; }
-            set { _timer2.SecondsUntilExpire = value; }
+            get { return _runTimer.SecondsUntilExpire; }
+            set { _runTimer.SecondsUntilExpire = value; }
         }
 
         public float SecondsUntilStart
         {
-            get { return _timer1.SecondsUntilExpire; }
-            set { _timer1.SecondsUntilExpire = value; }
+            get { return _startDelayTimer.SecondsUntilExpire; }
+            set { _startDelayTimer.SecondsUntilExpire = value; }
         }
 
         public float MillisecondsUntilExpire
         {
-            get { return _timer2.MillisecondsUntilExpire; }
-            set { _timer2.MillisecondsUntilExpire = value; }
+            get { return _runTimer.MillisecondsUntilExpire; }
+            set { _runTimer.MillisecondsUntilExpire = value; }
         }
 
         public float MillisecondsUntilStart
         {
-            get { return _timer1.MillisecondsUntilExpire; }
-            set { _timer1.MillisecondsUntilExpire = value; }
+            get { return _startDelayTimer.MillisecondsUntilExpire; }
+            set { _startDelayTimer.MillisecondsUntilExpire = value; }
         }
 
         public void Start()
         {
             // Resetting the second phase first makes a restart run its full duration again.
-            _timer2.Reset();
-            _timer1.Start();
+            _runTimer.Reset();
+            _startDelayTimer.Start();
 
             //Make sure the manager knows about this timer.
             if (!TimerManager.Instance.StopwatchTimerList.Contains(this)) { TimerManager.Instance.Add(this); }
