@@ -89,38 +89,32 @@ namespace QuareNix
 
         public float FloatSmoothStep(float start, float end)
         {
-            var d = Delta;
-            return MathHelper.SmoothStep(start,end,d);
+            return MathHelper.SmoothStep(start, end, Delta);
         }
 
         public Vector2 Vector2SmoothStep(Vector2 start, Vector2 end)
         {
-            var d = Delta;
-            return Vector2.SmoothStep(start,end,d);
+            return Vector2.SmoothStep(start, end, Delta);
         }
 
         public Vector3 Vector3SmoothStep(Vector3 start, Vector3 end)
         {
-            var d = Delta;
-            return Vector3.SmoothStep(start, end, d);
+            return Vector3.SmoothStep(start, end, Delta);
         }
 
         public Vector2 Vector2Lerp(Vector2 start, Vector2 end)
         {
-            var d = Delta;
-            return Vector2.Lerp(start, end, d);
+            return Vector2.Lerp(start, end, Delta);
         }
 
         public Vector3 Vector3Lerp(Vector3 start, Vector3 end)
         {
-            var d = Delta;
-            return Vector3.Lerp(start, end, d);
+            return Vector3.Lerp(start, end, Delta);
         }
 
         public Vector4 Vector4Lerp(Vector4 start, Vector4 end)
         {
-            var d = Delta;
-            return Vector4.Lerp(start, end, d);
+            return Vector4.Lerp(start, end, Delta);
         }
 
         public float SecondsUntilExpire
