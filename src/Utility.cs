@@ -175,8 +175,8 @@ namespace QuareNix
 		{
 			// Picks one of 99 steps of 3.6 degrees; 0 is never picked, and 51 and above wrap to
 			// negative angles.
-			float blah = Utility.GetRandom(1, 100);
-			return Utility.WrapAngle(blah * (2*MathHelper.Pi) / 100);
+			float step = Utility.GetRandom(1, 100);
+			return Utility.WrapAngle(step * (2*MathHelper.Pi) / 100);
 		}
 
         public static Vector2 GetDirectionVector(float rotation)
@@ -394,14 +394,14 @@ namespace QuareNix
 		/// </summary>
 		public static Rectangle ScaleRectangle(Rectangle rec, float scale)
 		{
-			Rectangle out1 = new Rectangle();
-			out1.Width = (int)(rec.Width * scale);
-			out1.Height = (int)(rec.Height * scale);
+			Rectangle scaled = new Rectangle();
+			scaled.Width = (int)(rec.Width * scale);
+			scaled.Height = (int)(rec.Height * scale);
 
-			out1.X = rec.X + (rec.Width - out1.Width)/2;
-			out1.Y = rec.Y + (rec.Height - out1.Height)/2;
+			scaled.X = rec.X + (rec.Width - scaled.Width)/2;
+			scaled.Y = rec.Y + (rec.Height - scaled.Height)/2;
 
-			return out1;
+			return scaled;
 		}
     }
 }
