@@ -39,9 +39,7 @@ namespace QuareNix
 		/// </summary>
 		public static Color GetFadedColor(Color baseColor, float fadePercentage)
 		{
-			Color res = baseColor;
-
-			return res * fadePercentage;
+			return baseColor * fadePercentage;
 		}
 
 		/// <summary>
@@ -214,10 +212,10 @@ namespace QuareNix
             double firstAngle = System.Math.Atan2(u.Y, u.X);
             double secondAngle = System.Math.Atan2(v.Y, v.X);
 
-            double angleBetween = MathHelper.WrapAngle((float)(secondAngle - firstAngle));
+            float angleBetween = MathHelper.WrapAngle((float)(secondAngle - firstAngle));
 
             //You could have two positive angles (helpful if you don't want the direction of the angle).
-            return System.Math.Abs(MathHelper.ToDegrees((float)angleBetween));
+            return System.Math.Abs(MathHelper.ToDegrees(angleBetween));
         }
 
         /// <summary>
@@ -225,8 +223,7 @@ namespace QuareNix
         /// </summary>
         public static IList<T> ShuffleList<T>(IList<T> toShuffle)
         {
-            List<T> toUse = null;
-            toUse = new List<T>(toShuffle);
+            List<T> toUse = new List<T>(toShuffle);
 
             int count = toUse.Count;
             for (int i = 0; i < count; i++)
@@ -237,7 +234,7 @@ namespace QuareNix
                 toUse[i] = temp;
             }
 
-            return (toUse);
+            return toUse;
         }
 
 		/// <summary>
