@@ -122,7 +122,7 @@ namespace QuareNix
             // yields NaN. A Lifetime below zero gives a negative alpha.
             if (Lifetime <= FadeOutStart)
             {
-                CurrentAlpha = (float)Lifetime / (float)FadeOutStart;
+                CurrentAlpha = (float)Lifetime / FadeOutStart;
             }
         }
     }

@@ -11,7 +11,7 @@ namespace QuareNix
 
         public FadeOutTransition(Texture2D img, int fadeCount, GraphicsDevice gd) : base(img)
         {
-            this.TotalFadeTime = (float)fadeCount;
+            this.TotalFadeTime = fadeCount;
             this.FadeCounter = fadeCount;
         }
 
@@ -38,7 +38,7 @@ namespace QuareNix
         {
             // The fade factor runs from 1 down to 0 as FadeCounter counts down from the full fade
             // time.
-            Color c = Utility.GetFadedColor(Color.White, (float)FadeCounter / TotalFadeTime);
+            Color c = Utility.GetFadedColor(Color.White, FadeCounter / TotalFadeTime);
             sb.Draw(SceneImage, SceneBounds, c);
         }
 

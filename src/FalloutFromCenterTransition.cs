@@ -149,7 +149,7 @@ namespace QuareNix
               }
               // Fraction of the fall time left for this tile's wave; at 1 the tile is full size
               // and at 0 it is gone. It can go negative once the counter passes zero.
-              percent = (float)WaveCounters[wavenum] / (float)FallTime;
+              percent = (float)WaveCounters[wavenum] / FallTime;
 
               Rectangle d = Destinations[i];
               d.Width = (int)(Sources[i].Width * percent);

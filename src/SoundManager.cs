@@ -76,7 +76,7 @@ namespace QuareNix
         /// <returns></returns>
         public bool IsMusicPlaying()
         {
-            return MediaPlayer.State == Microsoft.Xna.Framework.Media.MediaState.Playing;
+            return MediaPlayer.State == MediaState.Playing;
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace QuareNix
                 // Volume scales linearly with the time left, e.g. 300 of 600 ms left and
                 // PreFadeVolume 0.8 gives 0.4; a fade-in inverts this to 0.8 - 0.4 = 0.4 and
                 // reaches the full 0.8 at the end.
-                float v = ((float)CurrentFadeTimer / (float)QuareNix.SoundManager.FADE_TIME) * PreFadeVolume;
+                float v = ((float)CurrentFadeTimer / FADE_TIME) * PreFadeVolume;
                 if (CurrentFadeState == FadeStates.FADE_IN) 
                 {
                     v = PreFadeVolume - v;

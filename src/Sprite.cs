@@ -120,7 +120,7 @@ namespace QuareNix
         {
             // Per-millisecond step, despite the name. A totalTicks of 0 gives an infinite step,
             // but the counter stays at 0, so the step is never used.
-            FadePerTick = 1.0f / (float)totalTicks;
+            FadePerTick = 1.0f / totalTicks;
             FadeAnimationCounter = totalTicks;
         }
 
