@@ -61,10 +61,10 @@ namespace QuareNix
         void BuildEmptyImage()
         {
             uint[] Data = new uint[]{
-                unchecked((uint)0xffffffff),
-                unchecked((uint)0xffffffff),
-                unchecked((uint)0xffffffff),
-                unchecked((uint)0xffffffff),
+                uint.MaxValue,
+                uint.MaxValue,
+                uint.MaxValue,
+                uint.MaxValue,
              };
 
             // Uses the graphics device from the base control, so it must be available when the
