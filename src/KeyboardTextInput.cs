@@ -44,9 +44,7 @@ namespace QuareNix
 
         public string GetText()
         {            
-            string Result = _textBuffer.ToString();
-
-            return Result;
+            return _textBuffer.ToString();
         }
 
         public void StartGetInput()
@@ -59,10 +57,7 @@ namespace QuareNix
 
         public void CheckKeys()
         {
-            Keys[] keysPressed;
-
-            KeyboardState K = Keyboard.GetState();
-            keysPressed = K.GetPressedKeys();
+            Keys[] keysPressed = Keyboard.GetState().GetPressedKeys();
             _newKeys.Clear();
 
             _shift = Keyboard.GetState().IsKeyDown(Keys.LeftShift) || Keyboard.GetState().IsKeyDown(Keys.RightShift);
@@ -74,7 +69,7 @@ namespace QuareNix
                 // Uses Keys values as character codes, taking only backspace, space, digits and
                 // letters, whose values match ASCII; other keys there (arrows, numpad, function
                 // and Windows keys) are no characters.
-                if (_keyNum == 8 || _keyNum == 32 || (_keyNum >= 48 && _keyNum <= 57) || (_keyNum >= 65 && _keyNum <= 90))
+                if (k == Keys.Back || k == Keys.Space || (k >= Keys.D0 && k <= Keys.D9) || (k >= Keys.A && k <= Keys.Z))
                 {                    
                     if (!_shift)
                     {
@@ -92,34 +87,34 @@ namespace QuareNix
                         switch (_keyNum)
                         {
                             case 48:// zero
-                                _keyNum = (int)')';
+                                _keyNum = ')';
                                 break;
                             case 49:	// ones
-                                _keyNum = (int)'!';
+                                _keyNum = '!';
                                 break;
                             case 50:	// twos
-                                _keyNum = (int)'@';
+                                _keyNum = '@';
                                 break;
                             case 51:	// threes
-                                _keyNum = (int)'#';
+                                _keyNum = '#';
                                 break;
                             case 52:	// fours
-                                _keyNum = (int)'$';
+                                _keyNum = '$';
                                 break;
                             case 53:	// fives
-                                _keyNum = (int)'%';
+                                _keyNum = '%';
                                 break;
                             case 54:	// sixes
-                                _keyNum = (int)'^';
+                                _keyNum = '^';
                                 break;
                             case 55:	// sevens
-                                _keyNum = (int)'&';
+                                _keyNum = '&';
                                 break;
                             case 56:	// eights
-                                _keyNum = (int)'*';
+                                _keyNum = '*';
                                 break;
                             case 57:	// nines
-                                _keyNum = (int)'(';
+                                _keyNum = '(';
                                 break;                                                                                            
                         }
                     }
