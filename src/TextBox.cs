@@ -231,9 +231,6 @@ namespace QuareNix
 			if (Alpha < 1.0f)
 				color *= Alpha;
 
-            // Holds the padding, used as the X inset and, for a single line, the Y inset.
-            int wd = this.Padding;
-
 			if (this.Font != null && !string.IsNullOrEmpty(this.Text))
 			{
 				if (this.mMultiLine && this.Font != null && this.mText.Length > 0)
@@ -243,7 +240,7 @@ namespace QuareNix
 					{
                         if (i < this.listLines.Count)
 						{
-                            drawLoc.X = this.Left + wd + GetHorizAlignment(this.listLines[i], UsableWidth);
+                            drawLoc.X = this.Left + this.Padding + GetHorizAlignment(this.listLines[i], UsableWidth);
                             // Rows step by LineSpacing - 4, tighter than the font's own spacing.
                             // maxVisibleLines still divides by the full LineSpacing. Each line is
                             // aligned within its own row band.
@@ -255,8 +252,8 @@ namespace QuareNix
 				else
 				{
 					// Single line
-                    drawLoc.X = this.Left + wd + GetHorizAlignment(this.Text, UsableWidth);
-                    drawLoc.Y = this.Top + wd + GetVerticalAlignment(this.Text, UsableHeight);
+                    drawLoc.X = this.Left + this.Padding + GetHorizAlignment(this.Text, UsableWidth);
+                    drawLoc.Y = this.Top + this.Padding + GetVerticalAlignment(this.Text, UsableHeight);
 
                     if (Scale == 1.0f)
                     {
