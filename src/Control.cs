@@ -145,7 +145,7 @@ namespace QuareNix
 
         public bool HasAnimations
         {
-            get { return ControlAnimations.Count > 0 ? true : false; }
+            get { return ControlAnimations.Count > 0; }
         }
 
         /// ***************************
