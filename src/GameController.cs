@@ -292,7 +292,7 @@ namespace QuareNix
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 			}
 		}
@@ -311,7 +311,7 @@ namespace QuareNix
 					CurrentScene.Draw3D(sb);
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 			}
 			finally
@@ -342,7 +342,7 @@ namespace QuareNix
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 			}
 			finally
